@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+
+public class Tags : MonoBehaviour {	
+public List<String> myTags = new List<String>();
+}
