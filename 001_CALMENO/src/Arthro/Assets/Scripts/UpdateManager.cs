@@ -189,7 +189,7 @@ public class UpdateManager : MonoBehaviour
 		LogManager.AddLogItem("Downloading file from:" + url,"UpdateManager/DownloadFile");
 		WWW www;
 		www = new WWW(url);
-		while (!www.isDone)
+		do
 		{
 			currentDownloadProgress = www.progress;
 			if(cancelDownload)
@@ -199,7 +199,7 @@ public class UpdateManager : MonoBehaviour
 				yield break;
 			}
 			yield return null;
-		}
+		} while (!www.isDone);
 
         if (www.error != null)
         {

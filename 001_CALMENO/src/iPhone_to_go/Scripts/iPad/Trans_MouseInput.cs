@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class Trans_MouseInput : MonoBehaviour {
 public Texture2D myIcon;
-private MouseSelection selection;
+private ManageSelection selection;
 private ListByName_GUI nameGUI;
 private ManageSelection selectionManager;
 private Dictionary<Transform,string> listedItems = new Dictionary<Transform, string>();

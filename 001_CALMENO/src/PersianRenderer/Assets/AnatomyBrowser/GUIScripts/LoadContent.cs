@@ -161,6 +161,7 @@ public class LoadContent : MonoBehaviour
 		ProcessUpdate("loadSession", 1.0f, "Session is loaded");
 
 		yield return StartCoroutine(LoadData(dataName));
+		if (loadStage == LoadStage.error) yield break;
 
 		
 
@@ -181,6 +182,7 @@ public class LoadContent : MonoBehaviour
 
 
 		yield return StartCoroutine(LoadModelBytes(modelName, false));
+		if (loadStage == LoadStage.error) yield break;
 
 		
 
@@ -317,6 +319,7 @@ public class LoadContent : MonoBehaviour
 		ProcessUpdate("loadSession", 1.0f, "Session is loaded");
 
 		yield return StartCoroutine(LoadData(dataName));
+		if (loadStage == LoadStage.error) yield break;
 
 		
 
@@ -351,6 +354,7 @@ public class LoadContent : MonoBehaviour
 
 
 		yield return StartCoroutine(LoadModelBytes(modelName, false));
+		if (loadStage == LoadStage.error) yield break;
 
 		
 
@@ -503,6 +507,7 @@ public class LoadContent : MonoBehaviour
 		
 
 		yield return StartCoroutine(LoadData(dataName));
+		if (loadStage == LoadStage.error) yield break;
 
 		
 
@@ -519,6 +524,7 @@ public class LoadContent : MonoBehaviour
 
 
 		yield return StartCoroutine(LoadModelBytes(modelName, true));
+		if (loadStage == LoadStage.error) yield break;
 
 		
 
@@ -613,6 +619,7 @@ public class LoadContent : MonoBehaviour
 		ProcessUpdate("loadSession", 1.0f, "Session is loaded");
 
 		yield return StartCoroutine(LoadData_SafariUrl(safari_dataUrl));
+		if (loadStage == LoadStage.error) yield break;
 
 		
 
@@ -633,6 +640,7 @@ public class LoadContent : MonoBehaviour
 
 
 		yield return StartCoroutine(LoadModelBytes_SafariUrl(safari_modelUrl));
+		if (loadStage == LoadStage.error) yield break;
 
 		
 
@@ -1095,6 +1103,7 @@ public class LoadContent : MonoBehaviour
 		ProcessUpdate("getModel",  0.0f, "Loading model...");
 
 		yield return StartCoroutine(LoadModelBytes(modelName, false));
+		if (loadStage == LoadStage.error) yield break;
 
 		
 
@@ -1651,6 +1660,7 @@ public class LoadContent : MonoBehaviour
 			{
 
 				Debug.Log ("Make Bytes into Bundle failed");
+				ProcessError("loadModel", "Failed to make the asset bundle");
 
 				loadStage = LoadStage.error;
 
@@ -2019,6 +2029,7 @@ public class LoadContent : MonoBehaviour
 			{
 
 				Debug.Log ("Make Bytes into Bundle failed");
+				ProcessError("loadModel", "Failed to make the asset bundle");
 
 				loadStage = LoadStage.error;
 

@@ -1,0 +1,1 @@
+public enum DownloadState { downloading, error, complete }

@@ -1,0 +1,5 @@
+public class WebSessionFile
+{
+	public string Title = string.Empty;
+	public CSContentView CSContentView;
+}

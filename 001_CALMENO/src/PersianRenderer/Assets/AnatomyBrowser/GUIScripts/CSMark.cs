@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CSMark
+{
+	public Vector3 position;
+}

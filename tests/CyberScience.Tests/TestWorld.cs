@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts a fresh scene as the player does: a new engine, a temporary HOME, and the sample
+// distribution folder as the server (a file:// URL, so no server process is needed).
+public static class TestWorld
+{
+	public static string home;
+
+	public static void Start(string level, params string[] flags)
+	{
+		EngineHost.Reset();
+		home = Path.Combine(Path.GetTempPath(), "cs3d-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(home);
+		Environment.SetEnvironmentVariable("HOME", home);
+		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
+		Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+		Environment.SetEnvironmentVariable("CS_DISTRIBUTION_URL", new Uri(Distribution).AbsoluteUri);
+		Application.isEditor = Array.IndexOf(flags, "-editor") >= 0;
+		Application.isWebPlayer = Array.IndexOf(flags, "-webplayer") >= 0;
+		Scenes.Build(level);
+	}
+
+	public static string Distribution
+	{
+		get
+		{
+			string dir = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(dir, "example", "distribution")))
+				dir = Path.GetDirectoryName(dir);
+			return Path.Combine(dir, "example", "distribution");
+		}
+	}
+
+	// Runs player commands ("wait 6", "click 10 20", ...) and returns what they printed.
+	public static string Run(params string[] commands)
+	{
+		StringWriter output = new StringWriter();
+		PlayerCommands.output = output;
+		foreach (string command in commands)
+			PlayerCommands.Run(command);
+		PlayerCommands.output = Console.Out;
+		return output.ToString();
+	}
+}
