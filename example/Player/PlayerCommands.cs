@@ -52,9 +52,11 @@ public static class PlayerCommands
 		Input.SetMousePosition(new Vector3(x, Screen.height - y, 0));
 	}
 
+	// The mouse arrives a frame before it presses, as a real one does: the scripts read the hover state of the frame before.
 	static void Click(float x, float y, int button)
 	{
 		Move(x, y);
+		Frames(1);
 		Input.SetMouseButton(button, true);
 		Frames(1);
 		Input.SetMouseButton(button, false);
@@ -64,6 +66,7 @@ public static class PlayerCommands
 	static void Drag(float x1, float y1, float x2, float y2)
 	{
 		Move(x1, y1);
+		Frames(1);
 		Input.SetMouseButton(0, true);
 		Frames(1);
 		for (int i = 1; i <= 10; i++)
@@ -75,17 +78,24 @@ public static class PlayerCommands
 		Frames(1);
 	}
 
+	// A control that takes clicks wins over a label or box of the same text; a toggle matches without its " [x]" state.
 	static void Press(string text)
 	{
+		GUIRecord found = null;
 		foreach (GUIRecord r in EngineHost.lastFrameGUI)
 		{
-			if (r.text == text)
+			bool clickable = r.kind == "Button" || r.kind == "Toggle" || r.kind == "RepeatButton" || r.kind.StartsWith("Text");
+			if ((r.text == text || (r.kind == "Toggle" && r.text.StartsWith(text + " ["))) && (found == null || clickable))
 			{
-				Click(r.rect.x + r.rect.width / 2, r.rect.y + r.rect.height / 2, 0);
-				return;
+				found = r;
+				if (clickable)
+					break;
 			}
 		}
-		output.WriteLine("no control drawn with the text: " + text);
+		if (found != null)
+			Click(found.rect.x + found.rect.width / 2, found.rect.y + found.rect.height / 2, 0);
+		else
+			output.WriteLine("no control drawn with the text: " + text);
 	}
 
 	static void ListGUI()
@@ -99,7 +109,7 @@ public static class PlayerCommands
 		Camera cam = MainCamera.main != null ? MainCamera.main : UnityEngine.Object.FindObjectOfType(typeof(Camera)) as Camera;
 		foreach (GameObject go in EngineHost.AllGameObjects())
 		{
-			if (!go.active)
+			if (!Active(go.transform))
 				continue;
 			StringBuilder s = new StringBuilder(Path(go.transform));
 			Vector3 p = go.transform.position;
@@ -124,6 +134,11 @@ public static class PlayerCommands
 			}
 			output.WriteLine(s.Append("]").ToString());
 		}
+	}
+
+	static bool Active(Transform t)
+	{
+		return t == null || (t.gameObject.active && Active(t.parent));
 	}
 
 	static string Path(Transform t)

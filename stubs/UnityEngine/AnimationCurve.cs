@@ -5,34 +5,27 @@ namespace UnityEngine
 {
 	public struct Keyframe
 	{
-		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	public class AnimationCurve
 	{
 		readonly List<Keyframe> list = new List<Keyframe>();
 		bool smooth;
-		public AnimationCurve() { }
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public Keyframe[] keys
 		{
 			get { return list.ToArray(); }
-			set { list.Clear(); foreach (Keyframe k in value) AddKey(k); }
+			set { list.Clear(); foreach (Keyframe k in value) AddKey(k.time, k.value); }
 		}
-		public int length { get { return list.Count; } }
-		public Keyframe this[int index] { get { return list[index]; } }
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public int AddKey(Keyframe key)
+		public int AddKey(float time, float value)
 		{
 			int i = 0;
-			while (i < list.Count && list[i].time < key.time) i++;
-			if (i < list.Count && list[i].time == key.time) return -1;
-			list.Insert(i, key);
+			while (i < list.Count && list[i].time < time) i++;
+			if (i < list.Count && list[i].time == time) return -1;
+			list.Insert(i, new Keyframe(time, value));
 			return i;
 		}
-		public void RemoveKey(int index) { list.RemoveAt(index); }
 		public float Evaluate(float time)
 		{
 			if (list.Count == 0) return 0;
@@ -49,14 +42,10 @@ namespace UnityEngine
 		}
 		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
-			AnimationCurve c = new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-			c.smooth = true;
+			AnimationCurve c = new AnimationCurve { smooth = true };
+			c.AddKey(timeStart, valueStart);
+			c.AddKey(timeEnd, valueEnd);
 			return c;
-		}
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float s = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, s), new Keyframe(timeEnd, valueEnd, s, 0));
 		}
 	}
 }

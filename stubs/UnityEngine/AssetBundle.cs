@@ -94,13 +94,6 @@ namespace UnityEngine
 			return g;
 		}
 
-		public Object Load(string name) { return Load(name, typeof(Object)); }
-		public Object Load(string name, Type type)
-		{
-			GameObject g;
-			return parts.TryGetValue(name, out g) && type.IsInstanceOfType(g) ? g : null;
-		}
-		public bool Contains(string name) { return parts.ContainsKey(name); }
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			if (unloadAllLoadedObjects && root != null) EngineHost.DestroyNow(root);

@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> doomed = new List<Object>();
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		internal static bool loading;
 
@@ -55,14 +55,16 @@ namespace UnityEngine
 			Time.time = (float)(Time.frameCount * (double)Time.deltaTime);
 			foreach (MonoBehaviour m in Behaviours(true)) Started(m);
 			foreach (MonoBehaviour m in Behaviours(true)) if (Started(m)) Call(m, "Update");
-			RunCoroutines(false);
-			foreach (MonoBehaviour m in Behaviours(true)) if (Started(m)) Call(m, "LateUpdate");
+			RunCoroutines();
 			GUIFrame.Begin();
 			foreach (MonoBehaviour m in Behaviours(true)) if (Started(m)) Call(m, "OnGUI");
 			GUIFrame.End();
-			RunCoroutines(true);
-			foreach (KeyValuePair<Object, float> d in doomed.ToArray())
-				if (d.Value <= Time.time + 1e-4f) { doomed.Remove(d); DestroyNow(d.Key); }
+			while (doomed.Count > 0)
+			{
+				Object o = doomed[0];
+				doomed.RemoveAt(0);
+				DestroyNow(o);
+			}
 			coroutines.RemoveAll(c => c.done);
 			Input.EndFrame();
 		}
@@ -147,7 +149,7 @@ namespace UnityEngine
 
 		internal static void Step(Coroutine co)
 		{
-			co.lastRun = co.frame = Time.frameCount;
+			co.frame = Time.frameCount;
 			try
 			{
 				if (!co.routine.MoveNext()) { co.done = true; return; }
@@ -158,7 +160,7 @@ namespace UnityEngine
 			if (w != null) co.until = Time.time + w.seconds;
 		}
 
-		static void RunCoroutines(bool endOfFrame)
+		static void RunCoroutines()
 		{
 			bool any = true;
 			while (any)
@@ -168,21 +170,17 @@ namespace UnityEngine
 				{
 					if (co.done) continue;
 					if (!co.owner || !co.owner.gameObject) { co.done = true; continue; }
-					if (co.lastRun == Time.frameCount && !(endOfFrame && co.wait is WaitForEndOfFrame)) continue;
 					Coroutine inner = co.wait as Coroutine;
-					bool ready = inner != null ? inner.done
-						: co.wait is WaitForEndOfFrame ? endOfFrame
-						: !endOfFrame && (!(co.wait is WaitForSeconds) || co.until <= Time.time + 1e-4f);
-					if (!ready) continue;
+					if (inner != null ? !inner.done : co.frame == Time.frameCount || co.wait is WaitForSeconds && co.until > Time.time + 1e-4f) continue;
 					Step(co);
 					any = true;
 				}
 			}
 		}
 
-		internal static void DestroyLater(Object o, float t)
+		internal static void DestroyLater(Object o)
 		{
-			if (o) doomed.Add(new KeyValuePair<Object, float>(o, Time.time + t));
+			if (o) doomed.Add(o);
 		}
 
 		internal static void DestroyNow(Object o)
@@ -204,11 +202,11 @@ namespace UnityEngine
 			{
 				if (m.live) { m.live = false; Call(m, "OnDisable"); }
 				if (m.awoken) Call(m, "OnDestroy");
-				foreach (Coroutine co in coroutines) if (co.owner == m) co.done = true;
+				foreach (Coroutine co in coroutines.ToArray()) if (co.owner == m) co.done = true;
 			}
 			o.destroyed = true;
 			Component comp = o as Component;
-			if (comp != null && comp.go != null) comp.go.comps.Remove(comp);
+			if ((object)comp != null && (object)comp.go != null) comp.go.comps.Remove(comp);
 		}
 	}
 }

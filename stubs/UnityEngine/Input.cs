@@ -14,26 +14,21 @@ namespace UnityEngine
 			{ "left ctrl", KeyCode.LeftControl }, { "right ctrl", KeyCode.RightControl },
 			{ "left cmd", KeyCode.LeftCommand }, { "right cmd", KeyCode.RightCommand },
 			{ "left alt", KeyCode.LeftAlt }, { "right alt", KeyCode.RightAlt },
-			{ "left shift", KeyCode.LeftShift }, { "right shift", KeyCode.RightShift },
-			{ "left", KeyCode.LeftArrow }, { "right", KeyCode.RightArrow }, { "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow },
-			{ "return", KeyCode.Return }, { "enter", KeyCode.KeypadEnter }, { "escape", KeyCode.Escape }, { "space", KeyCode.Space },
-			{ "backspace", KeyCode.Backspace }, { "delete", KeyCode.Delete }, { "tab", KeyCode.Tab },
-			{ "home", KeyCode.Home }, { "end", KeyCode.End }, { "page up", KeyCode.PageUp }, { "page down", KeyCode.PageDown } };
+			{ "left shift", KeyCode.LeftShift }, { "right shift", KeyCode.RightShift }, { "return", KeyCode.Return }, { "escape", KeyCode.Escape } };
 
 		public static Vector3 mousePosition { get { return mouse; } }
-		public static bool anyKey { get { return keys.Count > 0 || held[0] || held[1] || held[2]; } }
-		public static bool anyKeyDown { get { return keysDown.Count > 0 || down[0] || down[1] || down[2]; } }
 		public static bool GetMouseButton(int b) { return held[b]; }
 		public static bool GetMouseButtonDown(int b) { return down[b]; }
 		public static bool GetMouseButtonUp(int b) { return up[b]; }
 		public static bool GetKey(KeyCode k) { return keys.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return keysDown.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return keysUp.Contains(k); }
-		public static bool GetKey(string name) { return GetKey(KeyFor(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFor(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFor(name)); }
-		public static bool GetButton(string name) { return GetAxis(name) != 0; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
+		public static bool GetKey(string name)
+		{
+			KeyCode k;
+			if (!names.TryGetValue(name, out k)) throw new ArgumentException("Input Key named: " + name + " is unknown");
+			return GetKey(k);
+		}
 		public static float GetAxis(string name)
 		{
 			float v;
@@ -41,18 +36,7 @@ namespace UnityEngine
 			if (name == "Mouse X") return (mouse.x - lastMouse.x) * 0.1f;
 			if (name == "Mouse Y") return (mouse.y - lastMouse.y) * 0.1f;
 			if (name == "Mouse ScrollWheel") return 0;
-			if (name == "Horizontal") return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1 : 0);
-			if (name == "Vertical") return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1 : 0) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1 : 0);
 			throw new ArgumentException("Input Axis " + name + " is not setup.");
-		}
-		static KeyCode KeyFor(string name)
-		{
-			KeyCode k;
-			if (names.TryGetValue(name, out k)) return k;
-			if (name.Length == 1 && char.IsLetter(name[0])) return KeyCode.A + (char.ToLower(name[0]) - 'a');
-			if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
-			if (name.Length > 1 && name[0] == 'f' && int.TryParse(name.Substring(1), out int f)) return KeyCode.F1 + (f - 1);
-			throw new ArgumentException("Input Key named: " + name + " is unknown");
 		}
 
 		public static void SetMousePosition(Vector3 p) { mouse = p; }

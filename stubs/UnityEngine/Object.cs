@@ -15,10 +15,9 @@ namespace UnityEngine
 
 		public string name
 		{
-			get { Component c = this as Component; return c != null && c.go != null ? c.go.name : objName; }
-			set { Component c = this as Component; if (c != null && c.go != null) c.go.name = value; else objName = value; }
+			get { Component c = this as Component; return (object)c != null && (object)c.go != null ? c.go.name : objName; }
+			set { Component c = this as Component; if ((object)c != null && (object)c.go != null) c.go.name = value; else objName = value; }
 		}
-		public int GetInstanceID() { return id; }
 
 		public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -31,11 +30,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static void Destroy(Object o) { EngineHost.DestroyLater(o, 0); }
-		public static void Destroy(Object o, float t) { EngineHost.DestroyLater(o, t); }
-		public static void DestroyImmediate(Object o) { EngineHost.DestroyNow(o); }
-		public static void DestroyObject(Object o) { Destroy(o); }
-		public static void DontDestroyOnLoad(Object o) { }
+		public static void Destroy(Object o) { EngineHost.DestroyLater(o); }
 
 		public static Object FindObjectOfType(Type type)
 		{
@@ -56,23 +51,10 @@ namespace UnityEngine
 			return (Object[])a;
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original);
-			Transform t = o is GameObject ? ((GameObject)o).transform : o is Component ? ((Component)o).transform : null;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
 		public static Object Instantiate(Object original)
 		{
 			GameObject g = original as GameObject;
 			Component oc = original as Component;
-			if (g == null && oc == null)
-			{
-				Object copy = (Object)original.MemberwiseClone();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject root = CloneTree(g ?? oc.gameObject, null, map);
 			root.name += "(Clone)";
@@ -89,7 +71,7 @@ namespace UnityEngine
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject c = new GameObject(src.name);
-			c.tag = src.tag; c.layer = src.layer; c.activeSelf = src.activeSelf;
+			c.tag = src.tag; c.activeSelf = src.activeSelf;
 			map[src] = c; map[src.transform] = c.transform;
 			Transform t = c.transform, st = src.transform;
 			if (parent != null) { t.parentT = parent; parent.children.Add(t); }
@@ -117,11 +99,10 @@ namespace UnityEngine
 				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!engine && (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					if (!engine && (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !f.IsPublic)) continue;
 					f.SetValue(dst, Remap(f.GetValue(src), map));
 				}
 			}
-			dst.OnCloned();
 		}
 
 		static object Remap(object v, Dictionary<Object, Object> map)
@@ -146,9 +127,4 @@ namespace UnityEngine
 			return v;
 		}
 	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
 }

@@ -3,8 +3,7 @@ namespace UnityEngine
 {
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
-		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+		public int width, height;
 	}
 
 	public static class Screen
@@ -12,13 +11,9 @@ namespace UnityEngine
 		public static int width { get; private set; }
 		public static int height { get; private set; }
 		public static bool fullScreen { get; set; }
-		public static bool showCursor { get; set; }
-		public static bool lockCursor { get; set; }
-		public static float dpi { get { return 96; } }
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new Resolution[] { currentResolution }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 		static Screen() { Reset(); }
-		internal static void Reset() { width = 1024; height = 768; fullScreen = false; showCursor = true; lockCursor = false; }
+		internal static void Reset() { SetResolution(1024, 768, false); }
 	}
 }

@@ -14,7 +14,6 @@ public class LoadContentTests
 	void Start()
 	{
 		TestWorld.Start("CS_Distribution");
-		Directory.CreateDirectory(Path.Combine(TestWorld.home, ".config"));
 		EngineHost.Seconds(6);
 		sessions = Object.FindObjectOfType(typeof(SessionManager)) as SessionManager;
 		loader = Object.FindObjectOfType(typeof(LoadContent)) as LoadContent;
@@ -43,10 +42,10 @@ public class LoadContentTests
 	{
 		CSModel_ManifestItem item = new CSModel_ManifestItem();
 		item.modelName = modelName;
-		item.filename = modelName + ".csModel";
+		item.filename = modelName;
 		ModelManifest.modelManifestList[modelName] = item;
 		if (text != null)
-			File.WriteAllText(PathManager.pathToModels + "/" + item.filename, text);
+			File.WriteAllText(PathManager.pathToModels + "/" + item.filename + ".csModel", text);
 	}
 
 	static GameObject Part(string name)
@@ -59,7 +58,8 @@ public class LoadContentTests
 	{
 		Start();
 		sessions.StartNewSession("arm");
-		EngineHost.Seconds(1.5f);
+		for (int i = 0; i < 500 && !(CSModelManager.children.ContainsKey("humerus") && Part("humerus").GetComponent<MoveMeTo_cs>() != null); i++)
+			EngineHost.Frame();
 		GameObject humerus = Part("humerus");
 		Assert.NotEqual(new Vector3(0, 1.9f, 0), humerus.transform.position);
 		EngineHost.Seconds(5);
@@ -81,7 +81,7 @@ public class LoadContentTests
 		Assert.Equal(0.93f, humerus.renderer.material.color.r, 3);
 		Assert.Equal(new Vector3(0, 0, -10), MainCamera.main.transform.localPosition);
 
-		PathManager.distributionURL = "http://127.0.0.1:9/";
+		PathManager.distributionURL = "http://127.0.0.1:9";
 		sessions.StartNewSession("arm");
 		EngineHost.Seconds(6);
 		Assert.True(loader.contentIsReady);

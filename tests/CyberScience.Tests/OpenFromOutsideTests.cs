@@ -70,7 +70,7 @@ public class OpenFromOutsideTests
 	public void SafariOpensTheModelAndDataFromTheirUrls()
 	{
 		Boot();
-		Manager.OpenForSafari(Url("arm.csModel"), Url("cs_data/arm.csData"), string.Empty, "arm", "high");
+		Manager.OpenForSafari(Url("cs_models/arm.csModel"), Url("cs_data/arm.csData"), string.Empty, "arm", "high");
 		TestWorld.Run("wait 1");
 		Assert.True(Drawn("Loading"));
 		TestWorld.Run("wait 5");
@@ -98,9 +98,8 @@ public class OpenFromOutsideTests
 		Assert.Equal("Slides", Manager.currentSession.sessionName);
 		Assert.Equal(3, (UnityEngine.Object.FindObjectOfType(typeof(PresentationMananger)) as PresentationMananger).slides.Count);
 
-		int from = LogManager.logItems.Count;
 		WebPage(Url("missing.csSession"));
-		Assert.True(Logged(from, "Web Session File Download Failed"));
+		Assert.True(Logged(0, "Web Session File Download Failed"));
 		Assert.Null(Manager.currentSession);
 	}
 
@@ -131,7 +130,7 @@ public class OpenFromOutsideTests
 		Assert.Contains("Focus/Main Camera pos=(0, 0, -13)", output);
 
 		string cs3d4 = Path.Combine(home, "arm.cs3d4");
-		File.WriteAllText(cs3d4, "model_url=" + Url("arm.csModel") + "\ndata_url=" + Url("cs_data/arm.csData") + "\nmodel_guid=arm\nno equals sign\nquality=high\n");
+		File.WriteAllText(cs3d4, "model_url=" + Url("cs_models/arm.csModel") + "\ndata_url=" + Url("cs_data/arm.csData") + "\nmodel_guid=arm\nno equals sign\nquality=high\n");
 		output = Play(home, "wait 10\n", cs3d4);
 		Assert.Contains("Error [StatupSequence/Args] Index was outside the bounds of the array.", output);
 		Assert.Contains("arm loaded with 4 objects", output);

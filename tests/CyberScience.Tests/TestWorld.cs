@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,9 +12,26 @@ public static class TestWorld
 {
 	public static string home;
 
+	// Each start is a new program: the program's static fields are cleared and their initializers run again
+	// (called directly: the runtime runs a type initializer only once).
+	static void NewProgram()
+	{
+		foreach (Type t in typeof(StartupSequence).Assembly.GetTypes())
+		{
+			if (t.ContainsGenericParameters)
+				continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!f.IsLiteral && !f.IsInitOnly)
+					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (t.TypeInitializer != null)
+				unsafe { ((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())(); }
+		}
+	}
+
 	public static void Start(string level, params string[] flags)
 	{
 		EngineHost.Reset();
+		NewProgram();
 		home = Path.Combine(Path.GetTempPath(), "cs3d-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(home);
 		Environment.SetEnvironmentVariable("HOME", home);

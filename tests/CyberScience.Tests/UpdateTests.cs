@@ -111,7 +111,7 @@ public class UpdateTests
 		Application.platform = RuntimePlatform.WindowsPlayer;
 		updates.StartCoroutine(updates.DownloadLatestInstaller());
 		TestWorld.Run("frames 5");
-		Assert.Equal(PathManager.distributionURL + "cs_installers/CyberScience3DSetup.exe", Version.GetInstallerUrl());
+		Assert.Equal(PathManager.distributionURL + "/cs_installers/CyberScience3DSetup.exe", Version.GetInstallerUrl());
 		Assert.Equal("installer", File.ReadAllText(Version.GetLocalInstallerPath()));
 		Assert.Equal(UpdateManager.updateState.verifyRestart, updates.currentUpdateState);
 

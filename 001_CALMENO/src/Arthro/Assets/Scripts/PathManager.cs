@@ -18,6 +18,8 @@ public class PathManager
 	{
 		webPlayer = true;
 		distributionURL = GetDistributionURL();
+		userApplicationData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify) + pathSlash + "CyberScience";
+		Directory.CreateDirectory(userApplicationData);
 	}
 
 	public static bool GetPaths_Distribution(bool useCloudfront)
@@ -60,6 +62,6 @@ public class PathManager
 		string url = Environment.GetEnvironmentVariable("CS_DISTRIBUTION_URL");
 		if (string.IsNullOrEmpty(url))
 			return string.Empty;
-		return url.EndsWith("/") ? url : url + "/";
+		return url.TrimEnd('/');
 	}
 }

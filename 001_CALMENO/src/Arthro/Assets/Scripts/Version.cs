@@ -22,7 +22,7 @@ public class Version
 	{
 		if (InstallerName() == string.Empty || PathManager.distributionURL == string.Empty)
 			return string.Empty;
-		return PathManager.distributionURL + "cs_installers/" + InstallerName();
+		return PathManager.distributionURL + "/cs_installers/" + InstallerName();
 	}
 
 	public static string GetLocalInstallerPath()

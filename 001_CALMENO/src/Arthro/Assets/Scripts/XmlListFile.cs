@@ -53,7 +53,7 @@ public class XmlListFile<T>
 	{
 		isReady = false;
 		progress = 0.0f;
-		string url = PathManager.distributionURL + file;
+		string url = PathManager.distributionURL + "/" + file;
 		LogManager.AddLogItem("Downloading " + url, "XmlListFile/FromWeb");
 		WWW www = new WWW(url);
 		while (!www.isDone)

@@ -22,7 +22,7 @@ public static class CSModelManager
 		string filename = GetFilename(modelName);
 		if (filename == string.Empty)
 			yield break;
-		string path = PathManager.pathToModels + PathManager.pathSlash + filename;
+		string path = PathManager.pathToModels + PathManager.pathSlash + filename + ".csModel";
 		if (File.Exists(path))
 		{
 			LogManager.AddLogItem("Loading " + path, "CSModelManager");
@@ -32,7 +32,7 @@ public static class CSModelManager
 			yield break;
 		}
 		LogManager.AddWarning("Model is not local. Trying to download", "CSModelManager");
-		IEnumerator download = LoadAssetBundleBytesFromWeb_Url(PathManager.distributionURL + filename);
+		IEnumerator download = LoadAssetBundleBytesFromWeb_Url(PathManager.distributionURL + "/cs_models/" + filename + ".csModel");
 		while (download.MoveNext())
 			yield return download.Current;
 		if (bundleIsReady)
@@ -46,7 +46,7 @@ public static class CSModelManager
 		string filename = GetFilename(modelName);
 		if (filename == string.Empty)
 			yield break;
-		IEnumerator download = LoadAssetBundleBytesFromWeb_Url(PathManager.distributionURL + filename);
+		IEnumerator download = LoadAssetBundleBytesFromWeb_Url(PathManager.distributionURL + "/cs_models/" + filename + ".csModel");
 		while (download.MoveNext())
 			yield return download.Current;
 	}
