@@ -137,6 +137,7 @@ public class UpdateTests
 		string installer = Path.Combine(PathManager.userApplicationData, "debutsetup.exe");
 		Assert.Equal("capture installer", File.ReadAllText(installer));
 		Assert.True(Logged("Error [VideoCaptureManager/DownloadAndRunVideoCaptureInstaller]"));
+		Assert.Equal(DownloadState.error, capture.downloadState);
 
 		File.Delete(Path.Combine(server, "cs_sims", "debutsetup.exe"));
 		capture.StartCoroutine(capture.DownloadAndRunVideoCaptureInstaller());

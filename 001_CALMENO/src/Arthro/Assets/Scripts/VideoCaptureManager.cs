@@ -26,6 +26,12 @@ public class VideoCaptureManager : MonoBehaviour
 	
 	public bool DetectVideoCapture_Windows()
 	{
+		string path = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\NCH Software\\Debut\\debut.exe";
+		if(File.Exists(path))
+		{
+			videoCaptureExePath = path;
+			return true;
+		}
 		return false;
 	}
 	
@@ -228,6 +234,7 @@ public class VideoCaptureManager : MonoBehaviour
 			else
 				Process.Start(new ProcessStartInfo("open", "-a '" + localPath + "' -n --args --no-first-run") { UseShellExecute = false });
 
+			downloadState = DownloadState.complete;
 		}
 		catch (Exception e)
 		{
@@ -235,6 +242,5 @@ public class VideoCaptureManager : MonoBehaviour
 			downloadState = DownloadState.error;
 		}
 		
-		downloadState = DownloadState.complete;
 	}
 }
