@@ -49,10 +49,6 @@ public class CSSession : ICloneable
 
 	public void ApplyCamera()
 	{
-		Transform mainCamera = MainCamera.main.transform;
-		mainCamera.localPosition = cameraPosition;
-		mainCamera.localRotation = cameraRotation;
-		mainCamera.parent.position = focusPosition;
-		mainCamera.parent.rotation = focusRotation;
+		SetCameraFocus_cs.PlaceCamera(cameraPosition, cameraRotation, focusPosition, focusRotation);
 	}
 }

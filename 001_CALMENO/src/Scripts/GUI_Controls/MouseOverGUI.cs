@@ -11,7 +11,7 @@ public static class MouseOverGUI {
 	}
 
 	public static void CheckRectangle(Rect rect) {
-		if (rect.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y))) {
+		if (Utilities.MouseInGuiRect(rect)) {
 			mouseOverGUI = true;
 		}
 	}

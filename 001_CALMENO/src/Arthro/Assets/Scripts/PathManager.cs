@@ -18,15 +18,20 @@ public class PathManager
 	{
 		webPlayer = true;
 		distributionURL = GetDistributionURL();
-		userApplicationData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify) + pathSlash + "CyberScience";
+		userApplicationData = Folder(Environment.SpecialFolder.ApplicationData);
 		Directory.CreateDirectory(userApplicationData);
 	}
 
 	public static bool GetPaths_Distribution(bool useCloudfront)
 	{
-		string user = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify) + pathSlash + "CyberScience";
-		string global = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData, Environment.SpecialFolderOption.DoNotVerify) + pathSlash + "CyberScience";
+		string user = Folder(Environment.SpecialFolder.ApplicationData);
+		string global = Folder(Environment.SpecialFolder.CommonApplicationData);
 		return SetPaths(user, Directory.Exists(global) ? global : user);
+	}
+
+	static string Folder(Environment.SpecialFolder folder)
+	{
+		return Environment.GetFolderPath(folder, Environment.SpecialFolderOption.DoNotVerify) + pathSlash + "CyberScience";
 	}
 
 	public static bool GetPaths_Dev()

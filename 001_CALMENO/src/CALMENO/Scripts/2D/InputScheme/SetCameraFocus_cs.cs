@@ -10,6 +10,15 @@ public class SetCameraFocus_cs : MonoBehaviour {
 		cam.position = camPosition;
 	}
 
+	// puts the focus in the world and the camera at its place under the focus
+	public static void PlaceCamera (Vector3 cameraPosition, Quaternion cameraRotation, Vector3 focusPosition, Quaternion focusRotation) {
+		Transform cam = MainCamera.main.transform;
+		cam.localPosition = cameraPosition;
+		cam.localRotation = cameraRotation;
+		cam.parent.position = focusPosition;
+		cam.parent.rotation = focusRotation;
+	}
+
 	public void FocusOnObject (Transform target) {
 		FocusOnBounds(target.collider.bounds);
 	}

@@ -130,12 +130,7 @@ public static class CSDataManager
 			}
 			child.AddComponent<Tags>().myTags.AddRange(part.tags);
 		}
-		if (hidden)
-			return;
-		Transform cam = MainCamera.main.transform;
-		cam.localPosition = currentData.cameraPosition;
-		cam.localRotation = currentData.cameraRotation;
-		cam.parent.position = currentData.focusPosition;
-		cam.parent.rotation = currentData.focusRotation;
+		if (!hidden)
+			SetCameraFocus_cs.PlaceCamera(currentData.cameraPosition, currentData.cameraRotation, currentData.focusPosition, currentData.focusRotation);
 	}
 }

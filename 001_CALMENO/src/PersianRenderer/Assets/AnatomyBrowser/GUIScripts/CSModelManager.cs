@@ -32,7 +32,7 @@ public static class CSModelManager
 			yield break;
 		}
 		LogManager.AddWarning("Model is not local. Trying to download", "CSModelManager");
-		IEnumerator download = LoadAssetBundleBytesFromWeb_Url(PathManager.distributionURL + "/cs_models/" + filename + ".csModel");
+		IEnumerator download = LoadAssetBundleBytesFromWeb(modelName);
 		while (download.MoveNext())
 			yield return download.Current;
 		if (bundleIsReady)

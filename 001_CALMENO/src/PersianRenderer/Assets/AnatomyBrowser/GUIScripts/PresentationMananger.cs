@@ -18,11 +18,7 @@ public class PresentationMananger : MonoBehaviour
 
 	public void RequestFocus(CSPresentationSlide slide)
 	{
-		Transform cam = MainCamera.main.transform;
-		cam.localPosition = slide.cameraPosition;
-		cam.localRotation = slide.cameraRotation;
-		cam.parent.position = slide.focusPosition;
-		cam.parent.rotation = slide.focusRotation;
+		SetCameraFocus_cs.PlaceCamera(slide.cameraPosition, slide.cameraRotation, slide.focusPosition, slide.focusRotation);
 		foreach (CSObjectState state in slide.objectStates)
 			state.SetObjectToThisState();
 	}
