@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class AccountTests
 {
@@ -22,11 +23,6 @@ public class AccountTests
 	static float DockWidth()
 	{
 		return EngineHost.lastFrameGUI.Find(delegate(GUIRecord r) { return r.kind == "Box" && r.rect.y == -8 && r.rect.xMax == Screen.width + 6; }).rect.width;
-	}
-
-	static bool Logged(string text)
-	{
-		return LogManager.logItems.Exists(delegate(string l) { return l.Contains(text); });
 	}
 
 	static void EnterLogin(string email, string password)

@@ -1,21 +1,19 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class CameraSelectionTests
 {
 	static void LoadArm(string tool)
 	{
 		TestWorld.Start("CS_Distribution");
-		Directory.CreateDirectory(Path.Combine(TestWorld.home, ".config"));
 		EngineHost.Seconds(8);
 		(Object.FindObjectOfType(typeof(SessionManager)) as SessionManager).StartNewSession("arm");
 		EngineHost.Seconds(5);
 		Press(tool + " [ ]");
 	}
 
-	static GameObject Part(string name) { return CSModelManager.children[name]; }
 	static Transform Cam { get { return MainCamera.main.transform; } }
 	static Transform Focus { get { return MainCamera.main.transform.parent; } }
 	static ManageSelection Selection { get { return Object.FindObjectOfType(typeof(ManageSelection)) as ManageSelection; } }
@@ -39,13 +37,6 @@ public class CameraSelectionTests
 			if (r.text == text)
 				TestWorld.Run("mouse " + (int)r.rect.center.x + " " + (int)r.rect.center.y);
 		TestWorld.Run("press " + text, "frames 1");
-	}
-
-	static bool Drawn(string text)
-	{
-		foreach (GUIRecord r in EngineHost.lastFrameGUI)
-			if (r.text == text) return true;
-		return false;
 	}
 
 	static void Near(Vector3 expected, Vector3 actual)

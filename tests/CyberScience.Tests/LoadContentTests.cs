@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class LoadContentTests
 {
@@ -46,11 +47,6 @@ public class LoadContentTests
 		ModelManifest.modelManifestList[modelName] = item;
 		if (text != null)
 			File.WriteAllText(PathManager.pathToModels + "/" + item.filename + ".csModel", text);
-	}
-
-	static GameObject Part(string name)
-	{
-		return CSModelManager.children[name];
 	}
 
 	[Fact]

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class OpenFromOutsideTests
 {
@@ -14,13 +15,6 @@ public class OpenFromOutsideTests
 	{
 		for (int i = from; i < LogManager.logItems.Count; i++)
 			if (LogManager.logItems[i].Contains(text)) return true;
-		return false;
-	}
-
-	static bool Drawn(string text)
-	{
-		foreach (GUIRecord r in EngineHost.lastFrameGUI)
-			if (r.text == text) return true;
 		return false;
 	}
 

@@ -1,19 +1,13 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class SessionTests
 {
 	static SessionManager Manager { get { return Object.FindObjectOfType(typeof(SessionManager)) as SessionManager; } }
 
 	static string SessionFile(string name) { return Path.Combine(PathManager.pathToSessions, name); }
-
-	static GUIRecord Drawn(string text)
-	{
-		foreach (GUIRecord r in EngineHost.lastFrameGUI)
-			if (r.text == text) return r;
-		return null;
-	}
 
 	// the n-th drawn control of a kind (TextField, TextArea), clicked and typed into
 	static void TypeInto(string kind, int n, string text)
@@ -43,11 +37,11 @@ public class SessionTests
 	{
 		Boot();
 		TestWorld.Run("press Session Manager [ ]", "wait 1");
-		Assert.NotNull(Drawn("Open Session"));
-		Assert.NotNull(Drawn("Session Manager [x]"));
+		Assert.NotNull(Control("Open Session"));
+		Assert.NotNull(Control("Session Manager [x]"));
 		TestWorld.Run("click 900 650", "wait 1");
-		Assert.Null(Drawn("Open Session"));
-		Assert.NotNull(Drawn("Session Manager [ ]"));
+		Assert.Null(Control("Open Session"));
+		Assert.NotNull(Control("Session Manager [ ]"));
 	}
 
 	[Fact]
@@ -55,19 +49,19 @@ public class SessionTests
 	{
 		Boot();
 		TestWorld.Run("press New Session", "wait 1", "press The Arm", "wait 2");
-		Assert.NotNull(Drawn("Loading"));
-		Assert.NotNull(Drawn("Session is loaded"));
+		Assert.NotNull(Control("Loading"));
+		Assert.NotNull(Control("Session is loaded"));
 		TestWorld.Run("wait 4");
-		Assert.Null(Drawn("Loading"));
+		Assert.Null(Control("Loading"));
 		Assert.Equal(4, CSModelManager.children.Count);
 		Assert.True(CSModelManager.children["ulna"].active);
 		Assert.True(Manager.isANewSession);
 		Assert.Equal("arm", Manager.currentSession.dataFileName);
 
 		TestWorld.Run("press New Session", "wait 1", "press Search", "type bones");
-		Assert.NotNull(Drawn("The Arm"));
+		Assert.NotNull(Control("The Arm"));
 		TestWorld.Run("type x");
-		Assert.Null(Drawn("The Arm"));
+		Assert.Null(Control("The Arm"));
 	}
 
 	[Fact]
@@ -77,14 +71,14 @@ public class SessionTests
 		CSModelManager.children["ulna"].active = false;
 		MainCamera.main.transform.parent.position = new Vector3(1, 2, 3);
 		TestWorld.Run("press Session Manager [ ]", "wait 1", "press Save Session", "wait 1");
-		Assert.False(Drawn("Save").enabled);
-		Assert.False(Drawn("Save a copy").enabled);
+		Assert.False(Control("Save").enabled);
+		Assert.False(Control("Save a copy").enabled);
 
 		TypeInto("TextField", 0, "My session");
 		TypeInto("TextArea", 0, "Bones I hid");
 		TypeInto("TextField", 1, "bones, arm");
 		TestWorld.Run("press Save", "wait 3");
-		Assert.Null(Drawn("Save"));
+		Assert.Null(Control("Save"));
 		CSSession saved = CSSession.DeserializeStringToCSSession(File.ReadAllText(SessionFile("My session.csSession")));
 		Assert.Equal("Bones I hid", saved.sessionDiscription);
 		Assert.Equal("bones, arm", saved.tagList);
@@ -132,13 +126,13 @@ public class SessionTests
 		Write("lastSession.csSession", "Last", "arm");
 		File.WriteAllText(SessionFile("damaged.csSession"), "<CSSession><sessionName>Broken</sess");
 		TestWorld.Run("press Session Manager [ ]", "wait 1", "press Open Session", "wait 2");
-		Assert.NotNull(Drawn("My arm"));
-		Assert.NotNull(Drawn("Skull"));
-		Assert.Null(Drawn("Last"));
-		Assert.Null(Drawn("Broken"));
+		Assert.NotNull(Control("My arm"));
+		Assert.NotNull(Control("Skull"));
+		Assert.Null(Control("Last"));
+		Assert.Null(Control("Broken"));
 
 		TestWorld.Run("press Search", "type arm");
-		Assert.Null(Drawn("Skull"));
+		Assert.Null(Control("Skull"));
 		TestWorld.Run("press My arm", "wait 6");
 		Assert.Equal(new Vector3(0, 0, -20), MainCamera.main.transform.localPosition);
 		Assert.False(CSModelManager.children["ulna"].active);
@@ -146,12 +140,12 @@ public class SessionTests
 		Assert.Equal("Arm.csSession", Manager.currentSession.sessionFilename);
 
 		TestWorld.Run("press Session Manager [ ]", "wait 1", "press Open Session", "wait 2");
-		GUIRecord skull = Drawn("Skull");
+		GUIRecord skull = Control("Skull");
 		TestWorld.Run("click 790 " + (skull.rect.y + 9));
-		Assert.NotNull(Drawn("Are you sure you want to delete this session?"));
+		Assert.NotNull(Control("Are you sure you want to delete this session?"));
 		TestWorld.Run("press Delete Session", "wait 1");
 		Assert.False(File.Exists(SessionFile("Skull.csSession")));
-		Assert.Null(Drawn("Skull"));
-		Assert.NotNull(Drawn("My arm"));
+		Assert.Null(Control("Skull"));
+		Assert.NotNull(Control("My arm"));
 	}
 }

@@ -2,27 +2,15 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class StartupTests
 {
-	static void Fresh(string level, params string[] flags)
-	{
-		LogManager.logItems.Clear();
-		LogManager.showLog = false;
-		LogManager.lockLog = false;
-		TestWorld.Start(level, flags);
-	}
-
 	static void Restart()
 	{
 		LogManager.logItems.Clear();
 		EngineHost.Reset();
 		Scenes.Build("CS_Distribution");
-	}
-
-	static bool Logged(string text)
-	{
-		return LogManager.logItems.Exists(delegate(string l) { return l.Contains(text); });
 	}
 
 	static bool LogShows(string text)
@@ -33,7 +21,7 @@ public class StartupTests
 	[Fact]
 	public void FirstStartDownloadsAndSavesTheManifests_SecondStartReadsTheSavedCopies()
 	{
-		Fresh("CS_Distribution");
+		Start("CS_Distribution");
 		TestWorld.Run("wait 1");
 		Assert.Contains(EngineHost.lastFrameGUI, r => r.text == "Starting Cyber Science...");
 		TestWorld.Run("wait 5");
@@ -59,7 +47,7 @@ public class StartupTests
 	[Fact]
 	public void ServerDown_TheLogOpensWithTheFailedDownload()
 	{
-		Fresh("CS_Distribution");
+		Start("CS_Distribution");
 		Environment.SetEnvironmentVariable("CS_DISTRIBUTION_URL", new Uri(Path.Combine(TestWorld.home, "no-server")).AbsoluteUri);
 		TestWorld.Run("wait 6");
 		Assert.True(LogShows("Error [XmlListFile/FromWeb] The data manifest download failed"));
@@ -71,7 +59,7 @@ public class StartupTests
 	public void PreviewModelInTheEditor_ReadsOnlyTheLocalFiles()
 	{
 		string assets = Path.Combine(Path.GetTempPath(), "cs3d-tests", Guid.NewGuid().ToString("N"));
-		Fresh("CS_PreviewModel", "-editor");
+		Start("CS_PreviewModel", "-editor");
 		Application.dataPath = assets;
 		TestWorld.Run("wait 6");
 		Assert.True(Logged("Setup for Develop"));
@@ -83,7 +71,7 @@ public class StartupTests
 		foreach (string f in new string[] { "dataManifest.xml", "modelManifest.xml" })
 			File.Copy(Path.Combine(TestWorld.Distribution, f), Path.Combine(PathManager.pathToData, f));
 		File.WriteAllText(Path.Combine(PathManager.pathToData, "termList.xml"), (Resources.Load("termList", typeof(TextAsset)) as TextAsset).text);
-		Fresh("CS_PreviewModel", "-editor");
+		Start("CS_PreviewModel", "-editor");
 		Application.dataPath = assets;
 		TestWorld.Run("wait 6");
 		Assert.True(Logged("Read the data manifest from " + assets));
@@ -95,7 +83,7 @@ public class StartupTests
 	[Fact]
 	public void HoldingD_ClearsTheDownloadedDataAndModels()
 	{
-		Fresh("CS_Distribution");
+		Start("CS_Distribution");
 		TestWorld.Run("wait 6");
 		string model = Path.Combine(PathManager.pathToModels, "arm.csModel");
 		File.WriteAllText(model, "root arm");

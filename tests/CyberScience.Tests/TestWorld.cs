@@ -54,6 +54,27 @@ public static class TestWorld
 		}
 	}
 
+	public static bool Logged(string text)
+	{
+		return LogManager.logItems.Exists(delegate(string l) { return l.Contains(text); });
+	}
+
+	// The control drawn last frame with that text, or null
+	public static GUIRecord Control(string text)
+	{
+		return EngineHost.lastFrameGUI.Find(delegate(GUIRecord r) { return r.text == text; });
+	}
+
+	public static bool Drawn(string text)
+	{
+		return Control(text) != null;
+	}
+
+	public static GameObject Part(string name)
+	{
+		return CSModelManager.children[name];
+	}
+
 	// Runs player commands ("wait 6", "click 10 20", ...) and returns what they printed.
 	public static string Run(params string[] commands)
 	{

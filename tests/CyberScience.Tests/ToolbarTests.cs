@@ -1,22 +1,19 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class ToolbarTests
 {
 	static ToolManager_v2 LoadArm()
 	{
 		TestWorld.Start("CS_Distribution");
-		Directory.CreateDirectory(Path.Combine(TestWorld.home, ".config"));
 		EngineHost.Seconds(8);
 		(Object.FindObjectOfType(typeof(SessionManager)) as SessionManager).StartNewSession("arm");
 		EngineHost.Seconds(5);
 		HiddenObjectManager.lastHiddenObjects.Clear();
 		return Object.FindObjectOfType(typeof(ToolManager_v2)) as ToolManager_v2;
 	}
-
-	static GameObject Part(string name) { return CSModelManager.children[name]; }
 
 	static string At(string part)
 	{
@@ -26,13 +23,6 @@ public class ToolbarTests
 
 	// the mouse comes to the part first, as a hand on a mouse would, then clicks
 	static void Pick(string part) { TestWorld.Run("mouse " + At(part), "click " + At(part)); }
-
-	static bool Drawn(string text)
-	{
-		foreach (GUIRecord r in EngineHost.lastFrameGUI)
-			if (r.text == text) return true;
-		return false;
-	}
 
 	static float FromMouse(string part, float x, float y)
 	{

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class UpdateTests
 {
@@ -10,8 +11,6 @@ public class UpdateTests
 	// A started program whose server is a copy of the sample distribution with the installers added.
 	UpdateManager Start()
 	{
-		LogManager.logItems.Clear();
-		Version.alphaBuild = false;
 		TestWorld.Start("CS_Distribution");
 		server = Path.Combine(TestWorld.home, "server");
 		foreach (string f in Directory.GetFiles(TestWorld.Distribution, "*", SearchOption.AllDirectories))
@@ -27,11 +26,6 @@ public class UpdateTests
 		Environment.SetEnvironmentVariable("CS_DISTRIBUTION_URL", new Uri(server).AbsoluteUri);
 		TestWorld.Run("wait 6");
 		return UnityEngine.Object.FindObjectOfType(typeof(UpdateManager)) as UpdateManager;
-	}
-
-	static bool Logged(string text)
-	{
-		return LogManager.logItems.Exists(delegate(string l) { return l.Contains(text); });
 	}
 
 	[Fact]
