@@ -98,6 +98,21 @@ public class SessionTests
 		File.Delete(PathManager.pathToSessions);
 	}
 
+	[Fact]
+	public void InTheWebPlayerSaveShowsTheErrorAndWritesNoFile()
+	{
+		TestWorld.Start("CS_Distribution", "-webplayer");
+		TestWorld.Run("wait 10");
+		TypeInto("TextField", 0, "ann@example.org");
+		TypeInto("PasswordField", 0, "secret");
+		TestWorld.Run("press Login", "frames 1", "press New Session", "wait 1", "press The Arm", "wait 5",
+			"press Session Manager [ ]", "wait 1", "press Save Session", "wait 1");
+		TypeInto("TextField", 0, "Web one");
+		TestWorld.Run("press Save", "wait 3");
+		Assert.NotNull(Control("The web session store is not available"));
+		Assert.False(File.Exists(PathManager.pathToSessions + PathManager.pathSlash + "Web one.csSession"));
+	}
+
 	static void Write(string file, string title, string tags)
 	{
 		CSSession s = new CSSession();

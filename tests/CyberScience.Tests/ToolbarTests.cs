@@ -60,6 +60,9 @@ public class ToolbarTests
 		Assert.True(Drawn("orbit [ ]"));
 		TestWorld.Run("click 24 184");
 		Assert.False(tools.IsButtonActive("hide"));
+		Assert.False((Object.FindObjectOfType(typeof(Hide_MouseInput)) as Hide_MouseInput).enabled);
+		TestWorld.Run("click 24 184 1", "wait 0.3");
+		Assert.False(Drawn("Hide Objects"));
 	}
 
 	[Fact]

@@ -87,6 +87,8 @@ public class SessionManager : MonoBehaviour
 
 	public void SaveSession(bool availableOnWeb)
 	{
+		if(PathManager.webPlayer)
+			throw new InvalidOperationException("The web session store is not available");
 		CSSession session = currentSession;
 		Transform mainCamera = MainCamera.main.transform;
 		session.cameraPosition = mainCamera.localPosition;

@@ -108,7 +108,7 @@ public class StandardToolButton {
 	// function uses input mouse position, which is y up from bottom left of screen
 	// but button position stuff is based on unity gui space, which is y down from top left
 	public bool MouseOverButton() {
-		if (!isEnabled){ return isEnabled;}
+		if (!isEnabled || isHidden){ return false;}
 		
 		Vector2 mousePosInGUISpace = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		Rect buttonRectInScreenSpace = new Rect(_buttonPosition_abs.x, _buttonPosition_abs.y, buttonSize.x, buttonSize.y);
