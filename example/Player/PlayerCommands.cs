@@ -20,24 +20,32 @@ public static class PlayerCommands
 			return;
 		string[] words = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		string rest = line.Substring(words[0].Length).Trim();
-		switch (words[0])
+		try
 		{
-			case "frames": Frames(Int(words[1])); break;
-			case "wait": Frames((int)Math.Round(Float(words[1]) / 0.02f)); break;
-			case "mouse": Move(Float(words[1]), Float(words[2])); Frames(1); break;
-			case "down": Input.SetMouseButton(Int(words[1]), true); Frames(1); break;
-			case "up": Input.SetMouseButton(Int(words[1]), false); Frames(1); break;
-			case "click": Click(Float(words[1]), Float(words[2]), words.Length > 3 ? Int(words[3]) : 0); break;
-			case "drag": Drag(Float(words[1]), Float(words[2]), Float(words[3]), Float(words[4])); break;
-			case "scroll": Input.SetAxis("Mouse ScrollWheel", Float(words[1])); Frames(1); Input.SetAxis("Mouse ScrollWheel", 0); break;
-			case "key": Input.SetKey(Key(words[1]), true); Frames(1); Input.SetKey(Key(words[1]), false); break;
-			case "hold": Input.SetKey(Key(words[1]), true); break;
-			case "release": Input.SetKey(Key(words[1]), false); break;
-			case "type": EngineHost.TypeText(rest); Frames(1); break;
-			case "press": Press(rest); break;
-			case "gui": ListGUI(); break;
-			case "scene": ListScene(); break;
-			default: output.WriteLine("unknown command: " + words[0]); break;
+			switch (words[0])
+			{
+				case "frames": Frames(Int(words[1])); break;
+				case "wait": Frames((int)Math.Round(Float(words[1]) / 0.02f)); break;
+				case "mouse": Move(Float(words[1]), Float(words[2])); Frames(1); break;
+				case "down": Input.SetMouseButton(Int(words[1]), true); Frames(1); break;
+				case "up": Input.SetMouseButton(Int(words[1]), false); Frames(1); break;
+				case "click": Click(Float(words[1]), Float(words[2]), words.Length > 3 ? Int(words[3]) : 0); break;
+				case "drag": Drag(Float(words[1]), Float(words[2]), Float(words[3]), Float(words[4])); break;
+				case "scroll": Input.SetAxis("Mouse ScrollWheel", Float(words[1])); Frames(1); Input.SetAxis("Mouse ScrollWheel", 0); break;
+				case "key": Input.SetKey(Key(words[1]), true); Frames(1); Input.SetKey(Key(words[1]), false); break;
+				case "hold": Input.SetKey(Key(words[1]), true); break;
+				case "release": Input.SetKey(Key(words[1]), false); break;
+				case "type": EngineHost.TypeText(rest); Frames(1); break;
+				case "press": Press(rest); break;
+				case "gui": ListGUI(); break;
+				case "scene": ListScene(); break;
+				default: output.WriteLine("unknown command: " + words[0]); break;
+			}
+		}
+		// a command without its arguments, or with a number or key name that does not parse
+		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+		{
+			output.WriteLine("bad command: " + line);
 		}
 	}
 

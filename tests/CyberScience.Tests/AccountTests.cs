@@ -56,6 +56,7 @@ public class AccountTests
 		Assert.False(LoginWindow().enabled);
 		Assert.Equal(loginWidth + 7 * ("ann@example.org".Length - "Login".Length), DockWidth());
 		Assert.StartsWith(TestWorld.home, PathManager.userApplicationData);
+		Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(Path.Combine(PathManager.userApplicationData, "login.txt")));
 
 		RestartStandalone();
 		Assert.Equal("ann@example.org", Globals().userAuthorization.GetUser().email);

@@ -94,6 +94,7 @@ public class OpenFromOutsideTests
 
 		WebPage(Url("missing.csSession"));
 		Assert.True(Logged(0, "Web Session File Download Failed"));
+		Assert.True(LogManager.showLog && LogManager.lockLog);
 		Assert.Null(Manager.currentSession);
 	}
 
@@ -116,7 +117,7 @@ public class OpenFromOutsideTests
 	}
 
 	[Fact]
-	public void ArgumentsCountSlidesFromOneAndABadSafariLineIsLoggedNotFatal()
+	public void ArgumentsCountSlidesFromOneAndASafariFileOpensItsUrls()
 	{
 		string home = Path.Combine(Path.GetTempPath(), "cs3d-tests", Guid.NewGuid().ToString("N"));
 		WriteSession(Path.Combine(home, ".config", "CyberScience", "Sessions"), "Slides.csSession");
@@ -124,9 +125,13 @@ public class OpenFromOutsideTests
 		Assert.Contains("Focus/Main Camera pos=(0, 0, -13)", output);
 
 		string cs3d4 = Path.Combine(home, "arm.cs3d4");
-		File.WriteAllText(cs3d4, "model_url=" + Url("cs_models/arm.csModel") + "\ndata_url=" + Url("cs_data/arm.csData") + "\nmodel_guid=arm\nno equals sign\nquality=high\n");
+		File.WriteAllText(cs3d4, "model_url=" + Url("cs_models/arm.csModel") + "?v=2\n\ndata_url=" + Url("cs_data/arm.csData") + "\nmodel_guid=arm\nquality=high\n");
 		output = Play(home, "wait 10\n", cs3d4);
-		Assert.Contains("Error [StatupSequence/Args] Index was outside the bounds of the array.", output);
+		Assert.Contains("Opening model " + Url("cs_models/arm.csModel") + "?v=2 with data " + Url("cs_data/arm.csData"), output);
 		Assert.Contains("arm loaded with 4 objects", output);
+
+		output = Play(home, "wait 10\n", Path.Combine(home, "missing.cs3d4"));
+		Assert.Contains("Error [StatupSequence/Args] Could not find file", output);
+		Assert.DoesNotContain("Opening model", output);
 	}
 }

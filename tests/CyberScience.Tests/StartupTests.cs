@@ -66,6 +66,7 @@ public class StartupTests
 		Assert.True(LogShows("Error [StartupSequence/GetDataManifest] Data Manifest Fail: No local data manifest at " + assets));
 		Assert.True(LogShows("Model Manifest Fail"));
 		Assert.True(LogShows("Term List Fail"));
+		Assert.True(LogManager.lockLog);
 		Assert.False(Logged("Downloading"));
 
 		foreach (string f in new string[] { "dataManifest.xml", "modelManifest.xml" })

@@ -43,6 +43,7 @@ public class UpdateTests
 		updates.StartCoroutine(updates.CheckForUpdates());
 		TestWorld.Run("frames 3");
 		Assert.Equal(new string[] { "arm", "hidden" }, updates.dataOutOfDate.ToArray());
+		Assert.Equal(new string[] { "arm" }, updates.modelsOutOfDate.ToArray());
 		DataManifest.dataManifestList.Remove("hidden");
 		Version.alphaBuild = false;
 		updates.StartCoroutine(updates.CheckForUpdates());
@@ -77,6 +78,17 @@ public class UpdateTests
 		Assert.False(File.Exists(Path.Combine(PathManager.pathToData, "arm.csData")));
 		Assert.True(File.Exists(Path.Combine(PathManager.pathToModels, "arm.csModel")));
 		Assert.Equal(UpdateManager.updateState.message, updates.currentUpdateState);
+
+		// a model that cannot be written locally is listed too, and not logged as saved
+		Directory.Delete(PathManager.pathToModels, true);
+		LogManager.logItems.Clear();
+		updates.StartCoroutine(updates.CheckForUpdates());
+		TestWorld.Run("frames 3");
+		updates.StartCoroutine(updates.DownloadAllContent());
+		TestWorld.Run("frames 10");
+		Assert.Equal(2, updates.filesErroredOut.Count);
+		Assert.EndsWith("arm.csModel", updates.filesErroredOut[1]);
+		Assert.False(Logged("saved it to: " + Path.Combine(PathManager.pathToModels, "arm.csModel")));
 	}
 
 	[Fact]
@@ -112,8 +124,17 @@ public class UpdateTests
 		updates.StartCoroutine(updates.RunInstallerAndClose());
 		TestWorld.Run("frames 3");
 		Assert.True(Logged("Error [UpdateManager/RunInstallerAndClose]"));
-		Assert.Equal("The installer wasn't started correctly.", updates.message);
+		Assert.Equal(UpdateManager.updateState.error, updates.currentUpdateState);
 		Assert.False(EngineHost.quitRequested);
+
+		// an installer that failed to download is never run
+		File.Delete(Path.Combine(server, "cs_installers", "CyberScience3DSetup.exe"));
+		updates.StartCoroutine(updates.DownloadLatestInstaller());
+		TestWorld.Run("frames 5");
+		Assert.Equal(UpdateManager.updateState.error, updates.currentUpdateState);
+		updates.StartCoroutine(updates.RunInstallerAndClose());
+		TestWorld.Run("frames 3");
+		Assert.Equal("The installer wasn't downloaded correctly.", updates.message);
 	}
 
 	[Fact]
@@ -132,6 +153,15 @@ public class UpdateTests
 		Assert.Equal("capture installer", File.ReadAllText(installer));
 		Assert.True(Logged("Error [VideoCaptureManager/DownloadAndRunVideoCaptureInstaller]"));
 		Assert.Equal(DownloadState.error, capture.downloadState);
+
+		// an installer that cannot be written is neither reported saved nor started
+		LogManager.logItems.Clear();
+		File.Delete(installer);
+		Directory.CreateDirectory(installer);
+		capture.StartCoroutine(capture.DownloadAndRunVideoCaptureInstaller());
+		TestWorld.Run("frames 5");
+		Assert.Equal(DownloadState.error, capture.downloadState);
+		Assert.False(Logged("Seccessfully downloaded"));
 
 		File.Delete(Path.Combine(server, "cs_sims", "debutsetup.exe"));
 		capture.StartCoroutine(capture.DownloadAndRunVideoCaptureInstaller());

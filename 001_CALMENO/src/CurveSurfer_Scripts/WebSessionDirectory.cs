@@ -33,10 +33,12 @@ public class WebSessionDirectory
 		WebSessionFile file = Read(filename);
 		if(file == null)
 		{
-			OnDeleteSessionFailed(filename, "Not found");
+			if(OnDeleteSessionFailed != null)
+				OnDeleteSessionFailed(filename, "Not found");
 			return;
 		}
 		Files.Remove(file);
-		OnDeleteSessionCompleted(filename);
+		if(OnDeleteSessionCompleted != null)
+			OnDeleteSessionCompleted(filename);
 	}
 }

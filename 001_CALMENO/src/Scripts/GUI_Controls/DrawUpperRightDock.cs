@@ -42,7 +42,7 @@ public class DrawUpperRightDock : MonoBehaviour {
 	}
 	
 	public float GetLogIconCenter() {
-		return dockRect.x + upperRightSkin.GetStyle("loginStyle").CalcSize(new GUIContent(loginText)).x + 36;
+		return dockRect.x + upperRightSkin.GetStyle("loginStyle").CalcSize(new GUIContent(loginText)).x + 36 - subX;
 	}
 	
 	public float GetQuitIconCenter() {

@@ -53,6 +53,10 @@ public class DrawLoginWindow : MonoBehaviour
 			return;
 		}
 
+		// only the user may read the stored login
+		File.WriteAllText(LoginPath(), string.Empty);
+		if(!System.OperatingSystem.IsWindows())
+			File.SetUnixFileMode(LoginPath(), UnixFileMode.UserRead | UnixFileMode.UserWrite);
 		File.WriteAllLines(LoginPath(), new string[] { email, password });
 		SetUser(user);
 		errorText = string.Empty;

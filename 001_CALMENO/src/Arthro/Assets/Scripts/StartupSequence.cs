@@ -115,6 +115,14 @@ public class StartupSequence : MonoBehaviour
      
 
         yield return StartCoroutine(CheckForExplicitSessions());
+
+        if (error)
+        {
+            StartCoroutine(splash.FadeOut());
+            LogManager.showLog = true;
+            LogManager.lockLog = true;
+            yield break;
+        }
         
         splash.SetActionString("Handling security...");
         HandleSecurity();
@@ -155,7 +163,7 @@ public class StartupSequence : MonoBehaviour
             if (!string.IsNullOrEmpty(urlSession))
             {
                 LogManager.AddLogItem("Requesting session: " + urlSession, "CheckForExplicitSessions");
-                StartCoroutine(GetWebSession(urlSession));
+                yield return StartCoroutine(GetWebSession(urlSession));
                 explicitSession = true;
             }
         }
@@ -522,7 +530,9 @@ public class StartupSequence : MonoBehaviour
                     string readline;
 				    while((readline = textReader.ReadLine()) != null)
 				    {
-				    	string[] separateLine = readline.Split('=');
+				    	string[] separateLine = readline.Split(new char[] { '=' }, 2);
+				    	if(separateLine.Length < 2)
+				    		continue;
 				    	string leftHandSide = separateLine[0], rightHandSide = separateLine[1];
 				    	
 				    	if(leftHandSide == "model_url")
@@ -537,7 +547,7 @@ public class StartupSequence : MonoBehaviour
 				    		quality = rightHandSide;
 				    }
                 }
-			} catch (Exception e) { LogManager.AddError(e.Message,"StatupSequence/Args"); }
+			} catch (Exception e) { LogManager.AddError(e.Message,"StatupSequence/Args"); return; }
 			
 			sessionManager.OpenForSafari(model_url,data_url,cap_url,model_guid,quality);
 		}

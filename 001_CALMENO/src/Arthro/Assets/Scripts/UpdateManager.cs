@@ -86,7 +86,7 @@ public class UpdateManager : MonoBehaviour
 				if(data.modelName == model.modelName)
 				{
 					string modelPath = PathManager.pathToModels + PathManager.pathSlash + model.filename + ".csModel";
-					if(!File.Exists(modelPath))
+					if(!File.Exists(modelPath) && !modelsOutOfDate.Contains(model.filename))
 					{
 						UnityEngine.Debug.Log(modelPath);
 						modelsOutOfDate.Add(model.filename);
@@ -218,6 +218,9 @@ public class UpdateManager : MonoBehaviour
         } catch (Exception)
         {
             LogManager.AddWarning("Could not write bytes locally","UpdateManager/DownloadFile");
+            filesErroredOut.Add(url);
+            currentDownloadComplete = true;
+            yield break;
         }
 
         LogManager.AddLogItem("Seccessfully downloaded file and saved it to: " + localPath, "UpdateManager");
@@ -265,6 +268,13 @@ public class UpdateManager : MonoBehaviour
             }
             yield return null;
         }
+
+		if(filesErroredOut.Count > 0)
+		{
+			errorThrown = true;
+			currentUpdateState = updateState.error;
+			yield break;
+		}
 	
 		installerReady = true;
 
@@ -304,7 +314,7 @@ public class UpdateManager : MonoBehaviour
 			yield return null;
 			Application.Quit();
 		}	
-		else
+		else if(installerReady && !errorThrown)
 		{
 			LogManager.AddError("Wasn't able to run the installer","UpdateManager/RunInstallerAndClose");
 			message = "The installer wasn't started correctly.";

@@ -89,7 +89,7 @@ public class VideoCaptureManager : MonoBehaviour
         {
             if (Application.platform == RuntimePlatform.OSXPlayer)
             {
-                Process.Start(new ProcessStartInfo("open", "-a '" + GetVideoCaptureExePath() + "' -n --args --no-first-run") { UseShellExecute = false });
+                Process.Start("open", new string[] { "-a", GetVideoCaptureExePath(), "-n", "--args", "--no-first-run" });
             }
             else if (Application.platform == RuntimePlatform.WindowsPlayer)
             {
@@ -216,6 +216,7 @@ public class VideoCaptureManager : MonoBehaviour
 		{
 			LogManager.AddWarning("Could not write bytes locally","VideoCaptureManager/DownloadAndRunVideoCaptureInstaller");
 			downloadState = DownloadState.error;
+			yield break;
 		}
 
 		yield return null;
@@ -232,7 +233,7 @@ public class VideoCaptureManager : MonoBehaviour
 				newProc.Start();
 			}
 			else
-				Process.Start(new ProcessStartInfo("open", "-a '" + localPath + "' -n --args --no-first-run") { UseShellExecute = false });
+				Process.Start("open", new string[] { localPath });
 
 			downloadState = DownloadState.complete;
 		}

@@ -266,7 +266,7 @@ public class AtomicSandboxMasterGUI : MonoBehaviour
 					
 					size = atomicSkin.GetStyle("ioniozationText").CalcSize(new GUIContent(ionText));
 					
-					GUI.Label(new Rect(140 - xPos, 5, size.y, size.y), ionText, "ioniozationText");
+					GUI.Label(new Rect(140 - xPos, 5, size.x, size.y), ionText, "ioniozationText");
 				}
 				
 				GUI.EndGroup();
