@@ -141,8 +141,11 @@ public class LoadContentTests
 	{
 		Start();
 		CSData tour = new CSData();
+		tour.multiModels.Add("damaged");
 		tour.multiModels.Add("hand");
 		AddData("tour", "arm", tour);
+		AddData("damaged", "damaged", new CSData());
+		AddModel("damaged", "this is not a model");
 		AddData("hand", "hand", new CSData());
 		AddModel("hand", "root hand\npart palm - 0 0 0 1 1 1 1 1 1\n");
 		sessions.StartNewSession("tour");
@@ -153,6 +156,9 @@ public class LoadContentTests
 		Assert.True(Part("humerus").active);
 		Assert.Equal("tour", CSDataManager.currentDataName);
 		Assert.Equal(tour.multiModels, CSDataManager.currentData.multiModels);
+		Assert.True(multi.allowModelSwapping);
+
+		Run(loader.LoadContentFromDatafile_MultiModel_Hidden("damaged"));
 		Assert.True(multi.allowModelSwapping);
 	}
 

@@ -140,6 +140,7 @@ public class SessionTests
 		Write("Skull.csSession", "Skull", "head");
 		Write("lastSession.csSession", "Last", "arm");
 		File.WriteAllText(SessionFile("damaged.csSession"), "<CSSession><sessionName>Broken</sess");
+		File.WriteAllText(SessionFile("empty.csSession"), "<CSSession xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:nil='true' />");
 		TestWorld.Run("press Session Manager [ ]", "wait 1", "press Open Session", "wait 2");
 		Assert.NotNull(Control("My arm"));
 		Assert.NotNull(Control("Skull"));

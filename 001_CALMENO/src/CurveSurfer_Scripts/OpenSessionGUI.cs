@@ -175,7 +175,7 @@ public class OpenSessionGUI : MonoBehaviour {
 				}
 			}
 		}
-		catch(IOException e)
+		catch(System.Exception e)
 		{
 			Debug.Log("Exception caught: " + e.Message);
 		}

@@ -498,6 +498,7 @@ public class LoadContent : MonoBehaviour
 
 		
 
+		loadStage = LoadStage.none;
 		string currentModel_dataName = CSDataManager.currentDataName;
 
 		
@@ -1661,6 +1662,8 @@ public class LoadContent : MonoBehaviour
 
 				Debug.Log ("Make Bytes into Bundle failed");
 				ProcessError("loadModel", "Failed to make the asset bundle");
+				if (hidden)
+					multiModelManager.allowModelSwapping = true;
 
 				loadStage = LoadStage.error;
 
