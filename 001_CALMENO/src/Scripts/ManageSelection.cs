@@ -119,6 +119,7 @@ public class ManageSelection : MonoBehaviour {
 		while(selectByTags.showGUI) {
 			if(Input.GetKeyDown(KeyCode.Escape)) {
 				selectedObjects = initialSelection;
+				UpdateVisibility();
 				selectByTags.HideGUI();
 				yield break;
 			}

@@ -82,7 +82,7 @@ public class ToolManager_v2 : MonoBehaviour
 	/// </summary>
 	public void HandleQuickToggle ()
 	{
-		if (lastButtonForQuickToggle != null)
+		if (lastButtonForQuickToggle != null && lastButtonForQuickToggle.isEnabled && !lastButtonForQuickToggle.isHidden)
 		{
 			ToggleButton(lastButtonForQuickToggle);
 		}
@@ -147,7 +147,7 @@ public class ToolManager_v2 : MonoBehaviour
 			if (button.toolCatagory == StandardToolButton.ToolCatagory.dissect)
 			{
 				button.isHidden = hidden;
-				if (button.isActive)
+				if (hidden && button.isActive)
 				{
 					ForceButtonOff(button);
 				}
@@ -162,7 +162,7 @@ public class ToolManager_v2 : MonoBehaviour
 			if (button.toolCatagory == StandardToolButton.ToolCatagory.label)
 			{
 				button.isHidden = hidden;
-				if (button.isActive)
+				if (hidden && button.isActive)
 				{
 					ForceButtonOff(button);
 				}

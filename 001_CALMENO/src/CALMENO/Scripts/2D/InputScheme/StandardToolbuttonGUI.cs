@@ -61,8 +61,8 @@ public class StandardToolButton {
 	/// The name of the icon.
 	/// </value>
 	public string iconName {
-		get { return _toolIcon.name; }
-		set { _iconName = value; }
+		get { return _toolIcon != null ? _toolIcon.name : _iconName; }
+		set { _iconName = value; _toolIcon = null; }
 	}
 	
 

@@ -140,7 +140,7 @@ public class Implode_MouseInput : MonoBehaviour {
 	
 	IEnumerator ListenForNameGUIChanges()
 	{
-		while(nameGUI.showList == true)
+		while(nameGUI.showList == true && nameGUI.latchedTo == "stick")
 		{
 			yield return null;
 			

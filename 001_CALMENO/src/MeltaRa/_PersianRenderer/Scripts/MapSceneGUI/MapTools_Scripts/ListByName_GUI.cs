@@ -31,7 +31,7 @@ public class ListByName_GUI : MonoBehaviour {
 	private bool monitoringSearchbar;
 	private Vector2 guiScaleVector;
 	private Vector2 guiScalePos;
-	private string latchedTo = "nada";
+	public string latchedTo = "nada";
 	private bool bOnlyShowButton;
 	
 	void Awake()
@@ -355,10 +355,10 @@ public class ListByName_GUI : MonoBehaviour {
 			}
 			yield return null;
 		}
-		if(searchString.Length == 0)
+		if(searchString.Length == 0 || searchString == "Search")
 		{
 			filterList = false;
-			searchString = "Filter List";
+			searchString = "Search";
 			MakeList();
 		}
 		
