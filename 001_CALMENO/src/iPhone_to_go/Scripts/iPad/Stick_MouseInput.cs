@@ -121,7 +121,7 @@ public void ShowStickList(Vector2 pos)
 /// </summary>
 IEnumerator ListenForNameGUIChanges()
 {
-	while (nameGUI.showList)
+	while (nameGUI.showList && nameGUI.latchedTo == "stick")
 	{
 		yield return null;
 		if (nameGUI.clickedOn.Count <= 0) continue;

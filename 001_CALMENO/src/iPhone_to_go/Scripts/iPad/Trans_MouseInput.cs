@@ -109,7 +109,7 @@ private ToolManager_v2 toolManagerV2;
 	
 	IEnumerator ListenForNameGUIChanges()
 	{
-		while (nameGUI.showList)
+		while (nameGUI.showList && nameGUI.latchedTo == "trans")
 		{
 			yield return null;
 			if (nameGUI.clickedOn.Count > 0)

@@ -131,7 +131,7 @@ public void UnhideAll () {
 	
 	IEnumerator ListenForNameGUIChanges()
 	{
-		while (nameGUI.showList)
+		while (nameGUI.showList && nameGUI.latchedTo == "unhide")
 		{
 			yield return null;
 			if (nameGUI.clickedOn.Count > 0)

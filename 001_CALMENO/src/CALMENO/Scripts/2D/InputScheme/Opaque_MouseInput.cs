@@ -113,7 +113,7 @@ public class Opaque_MouseInput : MonoBehaviour {
 
 	private IEnumerator ListenForNameGUIChanges(){
 			
-		while (nameGUI.showList){
+		while (nameGUI.showList && nameGUI.latchedTo == "opaque"){
 			
 			yield return null;
 

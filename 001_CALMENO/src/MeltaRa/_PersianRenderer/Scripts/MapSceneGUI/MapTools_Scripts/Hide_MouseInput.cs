@@ -116,7 +116,7 @@ public class Hide_MouseInput : MonoBehaviour {
 	
 	IEnumerator ListenForNameGUIChanges()
 	{
-		while(nameGUI.showList == true)
+		while(nameGUI.showList == true && nameGUI.latchedTo == "hide")
 		{
 			yield return null;
 			
