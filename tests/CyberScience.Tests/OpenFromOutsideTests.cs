@@ -50,6 +50,9 @@ public class OpenFromOutsideTests
 		TestWorld.Run("wait 3");
 		Assert.True(Logged(from, "Could not open session"));
 		Assert.Null(Manager.currentSession);
+		File.WriteAllText(Path.Combine(TestWorld.home, "nil.csSession"), "<CSSession xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:nil='true'/>");
+		Manager.OpenSessionFromPath(Path.Combine(TestWorld.home, "nil.csSession"));
+		Assert.True(Logged(from, "Could not open session " + Path.Combine(TestWorld.home, "nil.csSession")));
 
 		Manager.OpenSessionFromPath(WriteSession(Path.Combine(TestWorld.home, "folder"), "x.csSession"));
 		(UnityEngine.Object.FindObjectOfType(typeof(DrawSessionManager)) as DrawSessionManager).ShowLoadSessionGUI();

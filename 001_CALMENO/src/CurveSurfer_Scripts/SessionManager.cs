@@ -56,6 +56,7 @@ public class SessionManager : MonoBehaviour
 		try
 		{
 			session = CSSession.DeserializeStringToCSSession(File.ReadAllText(path));
+			session.sessionFilename = Path.GetFileName(path);
 		}
 		catch(Exception e)
 		{
@@ -63,7 +64,6 @@ public class SessionManager : MonoBehaviour
 			return;
 		}
 		LogManager.AddLogItem("Opening session " + path, "SessionManager/OpenSessionFromPath");
-		session.sessionFilename = Path.GetFileName(path);
 		OpenLoadedSession(session);
 	}
 
