@@ -334,13 +334,13 @@ public class DrawSessionManager : MonoBehaviour
 			else if(GUI.GetNameOfFocusedControl() != "searchbar" && searchString.Length == 0) searchString = "Search";
 			
 			
+			bool A_Version = Version.IsAlpha();
 			int shownCount = 0;
 			foreach(CSData_ManifestItem item in newSessionData.sessionsListToDisplay)
-				if(Version.IsAlpha() || item.isPublic) shownCount++;
+				if(A_Version || item.isPublic) shownCount++;
 			scrollVector = GUI.BeginScrollView(new Rect(2,41,actualWindowRect.width-25,actualWindowRect.height-57-6), scrollVector, new Rect(0,0,actualWindowRect.width-56,shownCount*111));
 			
 			float yVal = 0;
-			bool A_Version = Version.IsAlpha();
 			foreach(CSData_ManifestItem manifestItem in newSessionData.sessionsListToDisplay)
 			{
 				if(A_Version == false && manifestItem.isPublic == false) continue;
