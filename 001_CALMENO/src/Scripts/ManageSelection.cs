@@ -36,27 +36,27 @@ public class ManageSelection : MonoBehaviour {
 	// tool activated or deactivated, decide if we need to manage selection
 	void CheckForActiveTool() {
 		DoneWithSelection();
-		base.enabled = false;
+		enabled = false;
 		if(toolManager_v2.IsButtonActive("peel")) {
-			base.enabled = true;
+			enabled = true;
 		}
 		if(toolManager_v2.IsButtonActive("stick")) {
-			base.enabled = true;
+			enabled = true;
 		}
 		if(toolManager_v2.IsButtonActive("explode")) {
-			base.enabled = true;
+			enabled = true;
 		}
 		if(toolManager_v2.IsButtonActive("hide")) {
-			base.enabled = true;
+			enabled = true;
 		}
 		if(toolManager_v2.IsButtonActive("transparent")) {
-			base.enabled = true;
+			enabled = true;
 		}
 		if(toolManager_v2.IsButtonActive("opaque")) {
-			base.enabled = true;
+			enabled = true;
 		}
 		if(toolManager_v2.IsButtonActive("implode")) {
-			base.enabled = true;
+			enabled = true;
 		}
 	}
 	
@@ -82,16 +82,16 @@ public class ManageSelection : MonoBehaviour {
 		selectedObjects.Clear();
 		
 		Tags[] allTags = FindObjectsOfType(typeof(Tags)) as Tags[];
-		foreach(Tags tag in allTags) {
+		foreach(Tags objectTags in allTags) {
 			bool found = true;
 			foreach(string baseTag in baseObject.myTags) {
-				if(!tag.myTags.Contains(baseTag)) {
+				if(!objectTags.myTags.Contains(baseTag)) {
 					found = false;
 					break;
 				}
 			}
 			if(found) {
-				selectedObjects.Add(tag.transform);
+				selectedObjects.Add(objectTags.transform);
 			}
 		}
 	}
