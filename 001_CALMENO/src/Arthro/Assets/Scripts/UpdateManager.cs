@@ -140,7 +140,7 @@ public class UpdateManager : MonoBehaviour
 			currentDownloadFilename = currentDataFile + ".csData";
 			while(!currentDownloadComplete)
 			{
-				totalDownloadProgress = (((float)dataDownloadsComplete) + currentDownloadProgress) / dataOutOfDate.Count / totalDownloads;
+				totalDownloadProgress = (dataDownloadsComplete + currentDownloadProgress) / dataOutOfDate.Count / totalDownloads;
 				if(cancelDownloadParents)
 				{
 					cancelDownloadParents = false;
@@ -162,7 +162,7 @@ public class UpdateManager : MonoBehaviour
 			currentDownloadFilename = currentModelFile + ".csModel";
 			while(!currentDownloadComplete)
 			{
-				totalDownloadProgress = ((float)completedDownloads + currentDownloadProgress) / totalDownloads;
+				totalDownloadProgress = (completedDownloads + currentDownloadProgress) / totalDownloads;
 				if(cancelDownloadParents)
 				{
 					cancelDownloadParents = false;

@@ -142,7 +142,7 @@ public class AtomicSandboxMasterGUI : MonoBehaviour
 		
 				while(Input.GetMouseButton(0))
 				{
-					mouseMovement += Vector2.Distance(previousMouse, (Vector2)Input.mousePosition);
+					mouseMovement += Vector2.Distance(previousMouse, Input.mousePosition);
 			
 					if(mouseMovement > 5)
 					{

@@ -46,7 +46,7 @@ public class Orbit_MouseInput : MonoBehaviour {
 		
 		if (countdownTimer > 0){ // check for a mouse shake to see if we are starting an orbit
 			countdownTimer -= Time.deltaTime;
-			if (Vector2.Distance((Vector2)Input.mousePosition, initialClickPos) > 2){
+			if (Vector2.Distance(Input.mousePosition, initialClickPos) > 2){
 				countdownTimer = -1;
 			}
 		}
@@ -75,7 +75,7 @@ public class Orbit_MouseInput : MonoBehaviour {
 				
 				// check if on second click too wait for another or not
 				countdownTimer = dblClickTimeWindow;
-				initialClickPos = (Vector2)Input.mousePosition;
+				initialClickPos = Input.mousePosition;
 			}
 			// normal view movement stuff
 		} else if (Input.GetMouseButton(0) && doOrbit) {		// during drag

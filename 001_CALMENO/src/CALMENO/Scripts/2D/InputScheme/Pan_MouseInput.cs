@@ -47,7 +47,7 @@ public class Pan_MouseInput : MonoBehaviour {
 		
 		if (countdownTimer > 0){ // check for a mouse shake to see if we are starting a pan
 			countdownTimer -= Time.deltaTime;
-			if (Vector2.Distance((Vector2)Input.mousePosition, initialClickPos) > 2){
+			if (Vector2.Distance(Input.mousePosition, initialClickPos) > 2){
 				countdownTimer = -1;
 			}
 		}
@@ -73,16 +73,16 @@ public class Pan_MouseInput : MonoBehaviour {
 					focusScript.SetFocusPosition(pickHit.point);
 				}
 				doPan = true;
-				previousMouse = (Vector2)Input.mousePosition;
+				previousMouse = Input.mousePosition;
 				
 				// check if on second click too wait for another or not
 				countdownTimer = dblClickTimeWindow;
-				initialClickPos = (Vector2)Input.mousePosition;
+				initialClickPos = Input.mousePosition;
 			}
 			// normal view movement stuff
 		} else if (Input.GetMouseButton(0) && doPan) {		// during drag
-			panScript.Pan((Vector2)Input.mousePosition, previousMouse);
-			previousMouse = (Vector2)Input.mousePosition;
+			panScript.Pan(Input.mousePosition, previousMouse);
+			previousMouse = Input.mousePosition;
 		}
 	}
 	

@@ -85,13 +85,12 @@ public class Peel_MouseInput : MonoBehaviour {
 		bool peelOnlyOne = false;
 		if (pickOnObj && selectionManager.selectedObjects.Count == 0) {
 			peelOnlyOne = true;
-			Transform pickedObj = pickHit.transform;
 		}
 		if ( selectionManager.selectedObjects.Count == 0 && !pickOnObj ) { yield break; }      // nothing selected and didn't pick on object, get out of here
         if (selectionManager.selectedObjects.Count == 0 && pickHit.collider.tag == "Mark") { yield break; }	// nothing selected and picked on a mark
 
 		transform.root.BroadcastMessage("StoreStateForUndo");
-		Vector2 initialMousePos = (Vector2) Input.mousePosition;
+		Vector2 initialMousePos = Input.mousePosition;
 		_isPeeling = false;
 		while ( Input.GetMouseButton(0) ){
 		
@@ -115,7 +114,7 @@ public class Peel_MouseInput : MonoBehaviour {
 			
 			if (_isPeeling){
 				// do the peel with the mouse position as an argument
-				peelScript.Peel((Vector2) Input.mousePosition);
+				peelScript.Peel(Input.mousePosition);
 				if (rollLocked) { rollCountdownTimer = rollTimeWindow; }	// if the roll is locked, z-peels are still ok
 			}
 			
@@ -155,7 +154,6 @@ public class Peel_MouseInput : MonoBehaviour {
 		_isZPeeling = true;
 		rollLocked = true;
 		rollCountdownTimer = rollTimeWindow;
-		Vector2 initialMouse = (Vector2) Input.mousePosition;
 		
 		while (rollCountdownTimer > 0){
 			if (Input.GetAxis("Mouse ScrollWheel") != 0){
