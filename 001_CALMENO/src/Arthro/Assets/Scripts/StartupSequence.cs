@@ -294,10 +294,7 @@ public class StartupSequence : MonoBehaviour
 
     void SetupPaths()
 	{
-		if(useCloudfrontForDistrubution == true)
-        {
-        }
-		else
+		if(!useCloudfrontForDistrubution)
 			LogManager.AddLogItem("Not Using Cloudfront","StartupSequence/SetupPaths");
 			
 		if(globals.platform == GlobalVariables.PlayerPlatform.web || globals.platform == GlobalVariables.PlayerPlatform.web_develop)
