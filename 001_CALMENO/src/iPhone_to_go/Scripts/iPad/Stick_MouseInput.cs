@@ -12,7 +12,6 @@ private ToolManager_v2 toolManagerV2;
 
 void  Awake (){
 	nameGUI = GetComponent<ListByName_GUI> ();
-	nameGUI = GetComponent<ListByName_GUI> ();
 	stickScript = FindObjectOfType(typeof(DoStick_cs)) as DoStick_cs; 
 	selectionManager = FindObjectOfType(typeof(ManageSelection)) as ManageSelection;
 	
@@ -96,13 +95,13 @@ public void ShowStickList(Vector2 pos)
 		if ( Vector3.Distance (obj.homePosition, obj.transform.position) > 0.1 &&
 		     obj.gameObject.active )
 		{
-			ObjectLabel primaryLabel = obj.GetComponent <ObjectLabel>();
-			if (primaryLabel == null)
+			ObjectLabel objLabel = obj.GetComponent <ObjectLabel>();
+			if (objLabel == null)
 				continue;
-			if ( !nameGUI.baseNameList.Contains( primaryLabel.primaryLabel ) ) {
-				nameGUI.baseNameList.Add(primaryLabel.primaryLabel);
+			if ( !nameGUI.baseNameList.Contains( objLabel.primaryLabel ) ) {
+				nameGUI.baseNameList.Add(objLabel.primaryLabel);
 			} 
-			listedItems.Add ( obj.transform, primaryLabel.primaryLabel );
+			listedItems.Add ( obj.transform, objLabel.primaryLabel );
 		}
 	}
 	nameGUI.emptyGroupFeedback = CSTermManager.GetLabelFromFrameAndLanguage(4687, CSTermManager.currentLanguage, "Nothing is moved");

@@ -82,13 +82,13 @@ private ToolManager_v2 toolManagerV2;
 		foreach (Appearance myAppearance in opaqueAppearance) {
 			if (myAppearance.opacity == 1.0f)
 			{
-				ObjectLabel primaryLabel =  myAppearance.transform.GetComponent <ObjectLabel>();
-				if(primaryLabel)
+				ObjectLabel objLabel =  myAppearance.transform.GetComponent <ObjectLabel>();
+				if(objLabel)
 				{
-					if ( !nameGUI.baseNameList.Contains( primaryLabel.primaryLabel ) ) {
-							nameGUI.baseNameList.Add(primaryLabel.primaryLabel);
+					if ( !nameGUI.baseNameList.Contains( objLabel.primaryLabel ) ) {
+							nameGUI.baseNameList.Add(objLabel.primaryLabel);
 						}
-						listedItems.Add ( myAppearance.transform, primaryLabel.primaryLabel );
+						listedItems.Add ( myAppearance.transform, objLabel.primaryLabel );
 				}
 			}
 		}

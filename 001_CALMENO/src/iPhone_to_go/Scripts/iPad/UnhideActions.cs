@@ -107,13 +107,13 @@ public void UnhideAll () {
 		foreach (GameObject hiddenObject in CSModelManager.children.Values) {
 			if (hiddenObject.active)
 				continue;
-			ObjectLabel primaryLabel =  hiddenObject.GetComponent <ObjectLabel>();
-			if (!primaryLabel)
+			ObjectLabel objLabel =  hiddenObject.GetComponent <ObjectLabel>();
+			if (!objLabel)
 				continue;
-			if ( !nameGUI.baseNameList.Contains( primaryLabel.primaryLabel ) ) {
-				nameGUI.baseNameList.Add(primaryLabel.primaryLabel);
+			if ( !nameGUI.baseNameList.Contains( objLabel.primaryLabel ) ) {
+				nameGUI.baseNameList.Add(objLabel.primaryLabel);
 			} 
-			listedItems.Add ( hiddenObject.transform, primaryLabel.primaryLabel );
+			listedItems.Add ( hiddenObject.transform, objLabel.primaryLabel );
 
 		}
 		
