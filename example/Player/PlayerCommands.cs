@@ -25,7 +25,7 @@ public static class PlayerCommands
 			switch (words[0])
 			{
 				case "frames": Frames(Int(words[1])); break;
-				case "wait": Frames((int)Math.Round(Float(words[1]) / 0.02f)); break;
+				case "wait": Frames((int)Math.Round(Float(words[1]) / Time.deltaTime)); break;
 				case "mouse": Move(Float(words[1]), Float(words[2])); Frames(1); break;
 				case "down": Input.SetMouseButton(Int(words[1]), true); Frames(1); break;
 				case "up": Input.SetMouseButton(Int(words[1]), false); Frames(1); break;

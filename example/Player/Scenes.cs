@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using UnityEngine;
 
-// Builds the scenes that Unity would load from scene files (see shared scene.md), with the
+// Builds the scenes that Unity would load from scene files, with the
 // inspector values the scripts need.
 public static class Scenes
 {

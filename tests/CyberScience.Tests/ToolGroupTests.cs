@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class BuildTests
+public class ToolGroupTests
 {
 	[Fact]
 	public void TogglingAToolOnTurnsOffTheActiveToolOfItsGroup()
