@@ -42,7 +42,7 @@ public class LoadContent : MonoBehaviour
 
 	MarkManager markManager;
 
-	DrawLowerRightDock lrd;
+	DrawLowerRightDock lowerRightDock;
 
 	MultiModelManager multiModelManager;
 
@@ -96,7 +96,7 @@ public class LoadContent : MonoBehaviour
 
 		
 
-		lrd = FindObjectOfType(typeof(DrawLowerRightDock)) as DrawLowerRightDock;
+		lowerRightDock = FindObjectOfType(typeof(DrawLowerRightDock)) as DrawLowerRightDock;
 
 		multiModelManager = FindObjectOfType(typeof(MultiModelManager)) as MultiModelManager;
 
@@ -1915,7 +1915,7 @@ public class LoadContent : MonoBehaviour
 
 			{
 
-				lrd.ShowSkinnedAnimationInterface();
+				lowerRightDock.ShowSkinnedAnimationInterface();
 
 			}
 
@@ -1923,7 +1923,7 @@ public class LoadContent : MonoBehaviour
 
 			{
 
-				lrd.ShowMeshMorphInterface();
+				lowerRightDock.ShowMeshMorphInterface();
 
 			}
 
@@ -1931,7 +1931,7 @@ public class LoadContent : MonoBehaviour
 
 			{
 
-				lrd.HideDock();
+				lowerRightDock.HideDock();
 
 			}
 
@@ -2156,7 +2156,7 @@ public class LoadContent : MonoBehaviour
 
 		{
 
-			lrd.ShowSkinnedAnimationInterface();
+			lowerRightDock.ShowSkinnedAnimationInterface();
 
 		}
 
@@ -2164,7 +2164,7 @@ public class LoadContent : MonoBehaviour
 
 		{
 
-			lrd.ShowMeshMorphInterface();
+			lowerRightDock.ShowMeshMorphInterface();
 
 		}
 
@@ -2172,7 +2172,7 @@ public class LoadContent : MonoBehaviour
 
 		{
 
-			lrd.HideDock();
+			lowerRightDock.HideDock();
 
 		}
 
@@ -2210,7 +2210,7 @@ public class LoadContent : MonoBehaviour
 
 		{
 
-			lrd.ShowSkinnedAnimationInterface();
+			lowerRightDock.ShowSkinnedAnimationInterface();
 
 		}
 
@@ -2218,7 +2218,7 @@ public class LoadContent : MonoBehaviour
 
 		{
 
-			lrd.ShowMeshMorphInterface();
+			lowerRightDock.ShowMeshMorphInterface();
 
 		}
 
@@ -2226,7 +2226,7 @@ public class LoadContent : MonoBehaviour
 
 		{
 
-			lrd.HideDock();
+			lowerRightDock.HideDock();
 
 		}
 
